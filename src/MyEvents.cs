@@ -56,6 +56,8 @@ namespace Company.CodeWinPos
         {
 
             DTEObj = DTEObje;
+            WindEv = DTEObj.Events.WindowEvents;
+            WindEv.WindowCreated += new EnvDTE._dispWindowEvents_WindowCreatedEventHandler(WindEv_WindowCreated);
 
             Wind32Tools = new Win32Tools();
 
