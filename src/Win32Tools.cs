@@ -33,11 +33,11 @@ namespace Company.CodeWinPos
         [DllImport("user32.dll")]
         static extern int FindWindow(string lpClassName, string lpWindowName);
         [DllImport("user32.dll")]
-        static extern int FindWindowEx(int hWndParent, int hWndChildAfter, string lpszClass, string lpszWindow);
+        public static extern int FindWindowEx(int hWndParent, int hWndChildAfter, string lpszClass, string lpszWindow);
         [DllImport("user32.dll")]
         static extern bool GetClientRect(int hWnd, out RECT lpRect);
         [DllImport("user32.dll")]
-        static extern bool MoveWindow(int hWnd, int X, int Y, int nWidth, int nHeight, bool bRepaint);
+        public static extern bool MoveWindow(int hWnd, int X, int Y, int nWidth, int nHeight, bool bRepaint);
 
         /// <summary>
         /// Refills the lists: every tab group of the MDI client, left-most (the header group) first,
@@ -56,7 +56,7 @@ namespace Company.CodeWinPos
                 AddChildren(hSecondDockingViews, (int)hTabWndList[1], DockingViewClass);
         }
 
-        static void AddChildren(ArrayList List, int hParent, string ClassName)
+        public static void AddChildren(ArrayList List, int hParent, string ClassName)
         {
             for (int hWnd = FindWindowEx(hParent, 0, ClassName, null); hWnd != 0; hWnd = FindWindowEx(hParent, hWnd, ClassName, null))
                 List.Add(hWnd);
