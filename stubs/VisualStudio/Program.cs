@@ -85,8 +85,8 @@ namespace VisualStudio
     {
         const string Usage = "commands: open PATH | edit NAME TEXT | command | mode tabs | mode mdi | show | quit\n";
 
-        public readonly List<Doc> Docs = new List<Doc>();
-        public readonly CodeWinPosPackage Package = new CodeWinPosPackage();
+        readonly List<Doc> Docs = new List<Doc>();
+        readonly CodeWinPosPackage Package = new CodeWinPosPackage();
         public vsDisplay DisplayMode { get; private set; } = vsDisplay.vsDisplayMDITabs;
         public event _dispWindowEvents_WindowCreatedEventHandler WindowCreated;
         readonly int MainWindow, Mdi;

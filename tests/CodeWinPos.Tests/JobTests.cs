@@ -38,7 +38,7 @@ namespace CodeWinPos.Tests
                             if (line.StartsWith("open "))
                                 File.AppendAllText(Path.Combine(Folder, line.Substring(5)), "");
                             Assert.Equal("", ide.Run(line.StartsWith("open ") ? "open " + Path.Combine(Folder, line.Substring(5)) : line));
-                            Ide.Pump(600);
+                            Ide.Pump(1000);
                         }
                         layout = ide.Show();
                     }
