@@ -35,9 +35,10 @@ namespace CodeWinPos.Tests
                     {
                         foreach (string line in lines)
                         {
-                            if (line.StartsWith("open "))
-                                File.AppendAllText(Path.Combine(Folder, line.Substring(5)), "");
-                            Assert.Equal("", ide.Run(line.StartsWith("open ") ? "open " + Path.Combine(Folder, line.Substring(5)) : line));
+                            string file = line.StartsWith("open ") ? Path.Combine(Folder, line.Substring(5)) : null;
+                            if (file != null)
+                                File.AppendAllText(file, "");
+                            Assert.Equal("", ide.Run(file != null ? "open " + file : line));
                             Ide.Pump(1000);
                         }
                         layout = ide.Show();
