@@ -9,6 +9,7 @@ using EnvDTE;
 using EnvDTE80;
 using Microsoft.VisualStudio.Package;
 using System.Collections;
+using System.Linq;
 namespace Company.CodeWinPos
 {
     /// <summary>
@@ -106,7 +107,7 @@ namespace Company.CodeWinPos
         {
             EnvDTE.Documents Docs = DTEObj.Documents;
             ArrayList Table = new ArrayList();
-            foreach (EnvDTE.Document doc in Docs)
+            foreach (EnvDTE.Document doc in Docs.Cast<EnvDTE.Document>().ToList())
             {
                 try
                 {
@@ -119,7 +120,7 @@ namespace Company.CodeWinPos
                 {
                     if (doc != null)
                     {
-                        MessageBox.Show("Could not close file: ", doc.Name + "     The Error is: " + E.Message);
+                        MessageBox.Show("Could not close file: " + doc.Name + "     The Error is: " + E.Message);
                     }
 
                 }
@@ -135,7 +136,7 @@ namespace Company.CodeWinPos
                 catch (Exception E)
                 {
 
-                    MessageBox.Show("Could not ReOpen file: ", (string)Table[Index] + "     The Error is: " + E.Message);
+                    MessageBox.Show("Could not ReOpen file: " + (string)Table[Index] + "     The Error is: " + E.Message);
                 }
             }
         }
@@ -263,8 +264,8 @@ namespace Company.CodeWinPos
                                 bool IsCppOrC = true;
                                 int Index = 0;
                                 // Gathers the documents whose captions match a tab in the first
-                                // group, with or without the "*" suffix. Note that IsCppOrC is
-                                // tested against every open document, not only the matched ones.
+                                // group, with or without the "*" suffix. IsCppOrC is tested against
+                                // the matched ones only.
                                 foreach (EnvDTE.Document doc in Docs)
                                 {
                                     Index = 0;
@@ -279,22 +280,22 @@ namespace Company.CodeWinPos
                                         if ((doc.Name == Buff3.ToString() | doc.Name + "*" == Buff3.ToString()))
                                         {
                                             Documentss.Add(doc);
+                                            string Ext = FilePathUtilities.GetFileExtension(doc.Name);
+                                            Ext = Ext.ToLower();
+                                            if ((Ext != ".cpp" & Ext != ".c"))
+                                            {
+                                                IsCppOrC = false;
+                                            }
                                         }
                                     }
-                                    string Ext = FilePathUtilities.GetFileExtension(doc.Name);
-                                    Ext = Ext.ToLower();
-                                    if ((Ext != ".cpp" & Ext != ".c"))
-                                    {
-                                        IsCppOrC = false;
-                                    }
                                 }
-                                // When every document is a source file, the only remaining work is
-                                // to move headers out of the second group. Closing and reopening a
+                                // When the first group holds only source files, the only remaining work
+                                // is to move headers out of the second group. Closing and reopening a
                                 // header makes it open in the focused group.
                                 if (IsCppOrC)
                                 {
                                     Docs = DTEObj.Documents;
-                                    foreach (EnvDTE.Document doc in Docs)
+                                    foreach (EnvDTE.Document doc in Docs.Cast<EnvDTE.Document>().ToList())
                                     {
                                         Index = 0;
                                         for (Index = 0; Index < Wind32Tools.hSecondDockingViews.Count; Index++)
@@ -349,7 +350,7 @@ namespace Company.CodeWinPos
                                             {
                                                 Moved = true;
                                                 Docs = DTEObj.Documents;
-                                                foreach (EnvDTE.Document item in Docs)
+                                                foreach (EnvDTE.Document item in Docs.Cast<EnvDTE.Document>().ToList())
                                                 {
                                                     Index = 0;
                                                     for (Index = 0; Index < Wind32Tools.hSecondDockingViews.Count; Index++)

@@ -122,8 +122,8 @@ namespace VisualStudio
         public ItemOperations ItemOperations => Forward.To<ItemOperations>(this);
         public WindowEvents get_WindowEvents(Window filter) { return Forward.To<WindowEvents>(this); }
 
-        /// <summary>Documents: a snapshot, so closing documents while enumerating is safe.</summary>
-        public IEnumerator GetEnumerator() { return Docs.Select(d => d.Document).ToList().GetEnumerator(); }
+        /// <summary>Documents: walks the live list by index, so a document closed on the way shifts the next one past it.</summary>
+        public IEnumerator GetEnumerator() { for (int i = 0; i < Docs.Count; i++) yield return Docs[i].Document; }
 
         public Window OpenFile(string path, string kind)
         {
