@@ -578,7 +578,7 @@ namespace Company.CodeWinPos
                                                     }
                                                     catch (Exception Theerr)
                                                     {
-                                                        MessageBox.Show("Unable to create new tab group, Error is:", Theerr.Message + " AT " + Theerr.StackTrace);
+                                                        MessageBox.Show("Unable to create new tab group, Error is:" + Theerr.Message + " AT " + Theerr.StackTrace);
                                                     }
                                                 }
                                             }
