@@ -212,10 +212,10 @@ namespace Company.CodeWinPos
                                     IntPtr hwndS = new IntPtr((int)Wind32Tools.hFirstDockingViews[Index]);
 
                                     int length = Win32Tools.GetWindowTextLength(hwndS);
-                                    StringBuilder Buff3;
-                                    Buff3 = new System.Text.StringBuilder(length + 1);
-                                    Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                    string ExtTemp = FilePathUtilities.GetFileExtension(Buff3.ToString());
+                                    StringBuilder Caption;
+                                    Caption = new System.Text.StringBuilder(length + 1);
+                                    Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                    string ExtTemp = FilePathUtilities.GetFileExtension(Caption.ToString());
                                     ExtTemp = ExtTemp.ToLower();
                                     // Captions of modified documents end in "*", so both forms of
                                     // each source extension are accepted.
@@ -258,7 +258,7 @@ namespace Company.CodeWinPos
                                 EnvDTE.Documents Docs;
                                 Docs = DTEObj.Documents;
 
-                                ArrayList Documentss = new ArrayList();
+                                ArrayList FirstGroupDocs = new ArrayList();
                                 ArrayList Tabs = new ArrayList();
 
                                 bool IsCppOrC = true;
@@ -274,12 +274,12 @@ namespace Company.CodeWinPos
                                         IntPtr hwndS = new IntPtr((int)Wind32Tools.hFirstDockingViews[Index]);
 
                                         int length = Win32Tools.GetWindowTextLength(hwndS);
-                                        StringBuilder Buff3;
-                                        Buff3 = new System.Text.StringBuilder(length + 1);
-                                        Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                        if ((doc.Name == Buff3.ToString() | doc.Name + "*" == Buff3.ToString()))
+                                        StringBuilder Caption;
+                                        Caption = new System.Text.StringBuilder(length + 1);
+                                        Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                        if ((doc.Name == Caption.ToString() | doc.Name + "*" == Caption.ToString()))
                                         {
-                                            Documentss.Add(doc);
+                                            FirstGroupDocs.Add(doc);
                                             string Ext = FilePathUtilities.GetFileExtension(doc.Name);
                                             Ext = Ext.ToLower();
                                             if ((Ext != ".cpp" & Ext != ".c"))
@@ -303,10 +303,10 @@ namespace Company.CodeWinPos
                                             IntPtr hwndS = new IntPtr((int)Wind32Tools.hSecondDockingViews[Index]);
 
                                             int length = Win32Tools.GetWindowTextLength(hwndS);
-                                            StringBuilder Buff3;
-                                            Buff3 = new System.Text.StringBuilder(length + 1);
-                                            Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                            if ((doc.Name == Buff3.ToString() | doc.Name + "*" == Buff3.ToString()))
+                                            StringBuilder Caption;
+                                            Caption = new System.Text.StringBuilder(length + 1);
+                                            Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                            if ((doc.Name == Caption.ToString() | doc.Name + "*" == Caption.ToString()))
                                             {
                                                 string Ext = FilePathUtilities.GetFileExtension(doc.Name);
                                                 Ext = Ext.ToLower();
@@ -332,9 +332,9 @@ namespace Company.CodeWinPos
                                 }
                                 bool Moved = false;
                                 //Close all of the cpp
-                                for (int Count = 0; Count < Documentss.Count; Count++)
+                                for (int Count = 0; Count < FirstGroupDocs.Count; Count++)
                                 {
-                                    EnvDTE.Document doc = (EnvDTE.Document)Documentss[Count];
+                                    EnvDTE.Document doc = (EnvDTE.Document)FirstGroupDocs[Count];
 
                                     string Ext = FilePathUtilities.GetFileExtension(doc.Name);
                                     Ext = Ext.ToLower();
@@ -358,10 +358,10 @@ namespace Company.CodeWinPos
                                                         IntPtr hwndS = new IntPtr((int)Wind32Tools.hSecondDockingViews[Index]);
 
                                                         int length = Win32Tools.GetWindowTextLength(hwndS);
-                                                        StringBuilder Buff3;
-                                                        Buff3 = new System.Text.StringBuilder(length + 1);
-                                                        Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                                        if ((item.Name == Buff3.ToString() | item.Name + "*" == Buff3.ToString()))
+                                                        StringBuilder Caption;
+                                                        Caption = new System.Text.StringBuilder(length + 1);
+                                                        Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                                        if ((item.Name == Caption.ToString() | item.Name + "*" == Caption.ToString()))
                                                         {
                                                             Ext = FilePathUtilities.GetFileExtension(item.Name);
                                                             Ext = Ext.ToLower();
@@ -514,10 +514,10 @@ namespace Company.CodeWinPos
                                         IntPtr hwndS = new IntPtr((int)Wind32Tools.hFirstDockingViews[Index]);
 
                                         int length = Win32Tools.GetWindowTextLength(hwndS);
-                                        StringBuilder Buff3;
-                                        Buff3 = new System.Text.StringBuilder(length + 1);
-                                        Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                        if ((doc.Name == Buff3.ToString() | doc.Name + "*" == Buff3.ToString()))
+                                        StringBuilder Caption;
+                                        Caption = new System.Text.StringBuilder(length + 1);
+                                        Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                        if ((doc.Name == Caption.ToString() | doc.Name + "*" == Caption.ToString()))
                                         {
                                             Ext = FilePathUtilities.GetFileExtension(doc.Name);
                                             Ext = Ext.ToLower();
@@ -546,7 +546,7 @@ namespace Company.CodeWinPos
                         {
                             if ((PrevTabGroupState == 1))
                             {
-                                bool DoneNThings = false;
+                                bool SplitRequested = false;
                                 Wind32Tools.DoAllWork();
 
                                 EnvDTE.Documents Docs;
@@ -559,22 +559,22 @@ namespace Company.CodeWinPos
                                         IntPtr hwndS = new IntPtr((int)Wind32Tools.hFirstDockingViews[Index]);
 
                                         int length = Win32Tools.GetWindowTextLength(hwndS);
-                                        StringBuilder Buff3;
-                                        Buff3 = new System.Text.StringBuilder(length + 1);
-                                        Win32Tools.GetWindowText(hwndS, Buff3, Buff3.Capacity);
-                                        if ((doc.Name == Buff3.ToString() | doc.Name + "*" == Buff3.ToString()))
+                                        StringBuilder Caption;
+                                        Caption = new System.Text.StringBuilder(length + 1);
+                                        Win32Tools.GetWindowText(hwndS, Caption, Caption.Capacity);
+                                        if ((doc.Name == Caption.ToString() | doc.Name + "*" == Caption.ToString()))
                                         {
                                             Ext = FilePathUtilities.GetFileExtension(doc.Name);
                                             Ext = Ext.ToLower();
 
                                             if ((Ext == ".cpp" | Ext == ".c"))
                                             {
-                                                if ((!(DoneNThings)))
+                                                if ((!(SplitRequested)))
                                                 {
                                                     try
                                                     {
                                                         CreateNewTabGroup = true;
-                                                        DoneNThings = true;
+                                                        SplitRequested = true;
                                                     }
                                                     catch (Exception Theerr)
                                                     {
