@@ -136,7 +136,7 @@ namespace Company.CodeWinPos
                 catch (Exception E)
                 {
 
-                    MessageBox.Show("Could not ReOpen file: " + (string)Table[Index] + "     The Error is: " + E.Message);
+                    MessageBox.Show("Could not ReOpen file: " + Table[Index] + "     The Error is: " + E.Message);
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace Company.CodeWinPos
                     TimerFirstRun = false;
                     // Takes the starting mode as the baseline. Otherwise the first tick could see
                     // a mode change and reopen every document.
-                    MdiWasSelected = ((DTEObj.DisplayMode == EnvDTE.vsDisplay.vsDisplayMDI) ? true : false);
+                    MdiWasSelected = DTEObj.DisplayMode == EnvDTE.vsDisplay.vsDisplayMDI;
                 }
                 if ((DTEObj.DisplayMode == EnvDTE.vsDisplay.vsDisplayMDITabs))
                 {
@@ -201,9 +201,7 @@ namespace Company.CodeWinPos
 
                             bool MovedWindowTogether = false;
 
-                            EnvDTE.Documents DocsTemp;
-                            DocsTemp = DTEObj.Documents;
-                            foreach (EnvDTE.Document item in DocsTemp)
+                            foreach (EnvDTE.Document item in DTEObj.Documents)
                             {
                                 for (int Index = 0; Index < Wind32Tools.hFirstDockingViews.Count; Index++)
                                 {
@@ -248,7 +246,7 @@ namespace Company.CodeWinPos
                         Wind32Tools.DoAllWork();
 
                         //Check if there are two tabGroups
-                        bool TwoTabGroups = ((Wind32Tools.hTabWndList.Count > 1) ? true : false);
+                        bool TwoTabGroups = Wind32Tools.hTabWndList.Count > 1;
 
                             // Runs only on the tick where the count goes from one group to two. On
                             // later ticks with two groups nothing is moved again.
@@ -478,7 +476,7 @@ namespace Company.CodeWinPos
                 {
                     Wind32Tools.DoAllWork();
 
-                    bool TwoTabGroups = ((Wind32Tools.hTabWndList.Count > 1) ? true : false);
+                    bool TwoTabGroups = Wind32Tools.hTabWndList.Count > 1;
 
                     string Ext = FilePathUtilities.GetFileExtension(MyWindow.Document.Name);
                     Ext = Ext.ToLower();
