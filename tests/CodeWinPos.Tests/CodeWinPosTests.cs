@@ -12,7 +12,7 @@ namespace CodeWinPos.Tests
     /// Drives CodeWinPos through the Visual Studio stand-in as a user would, on files in a
     /// temporary folder, and reads the layout that the stand-in shows.
     /// </summary>
-    public class JobTests
+    public class CodeWinPosTests
     {
         readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 
